@@ -1,0 +1,9 @@
+namespace NorlaNor.Translation.MicrosoftTranslatorClient
+{
+    using System.Net;
+
+    public interface IProxyProvider
+    {
+        IWebProxy GetProxy();
+    }
+}

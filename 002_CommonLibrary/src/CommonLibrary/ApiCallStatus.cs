@@ -1,0 +1,9 @@
+namespace NorlaNor.Common
+{
+    public enum ApiCallStatus
+    {
+        None,
+        Ok,
+        Error,
+    }
+}

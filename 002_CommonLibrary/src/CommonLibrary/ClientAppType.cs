@@ -1,0 +1,10 @@
+namespace NorlaNor.Common
+{
+    public enum ClientAppType
+    {
+        None, 
+        Windows,
+        WindowsPhone,
+        Android,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace NorlaNor.Windows.App.Exceptions
+{
+    public class NotAuthenticatedException : Exception
+    {
+        public NotAuthenticatedException() { }
+    }
+}
