@@ -7,7 +7,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorlaNor.Common;
 using NorlaNor.Translation.MicrosoftTranslatorClient;
 using NorlaNor.Windows.App;

@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using NorlaNor.Translation.MicrosoftTranslatorClient;
 using NorlaNor.Windows.App.Client;
 using NorlaNor.Windows.App.Helpers;

@@ -15,8 +15,8 @@ namespace NorlaNor.Windows.App
 {
     public class BackupSourceUpdateManager : IBackupSourceUpdateManager
     {
-        private const string BackupUrlsFileLocation =
-            "https://onedrive.live.com/download?resid=RESOURCE_ID&authkey=AUTH_KEY";
+        private static readonly string BackupUrlsFileLocation =
+            Properties.Settings.Default.BackupUrlsFileLocation;
 
         private const int RetryTimes = 3;
 
@@ -113,7 +113,7 @@ namespace NorlaNor.Windows.App
                                     clientType.ClientType.DownloadUrl,
                                     clientType.ClientType.ChangeList,
                                     DateTime.Parse(clientType.ClientType.WhenPublished),
-                                    ClientAppType.Application);
+                                    clientAppType);
                                 // Change the current version - so find only more recent
                                 currentAppVersion = parsedVersion;
                             }

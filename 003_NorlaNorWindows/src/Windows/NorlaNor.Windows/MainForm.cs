@@ -4,7 +4,7 @@ using NorlaNor.Windows.App;
 using NorlaNor.Windows.Properties;
 using NorlaNor.Windows.UI;
 using NorlaNor.Windows.UI.Panels;
-using Microsoft.Practices.Unity;
+using Unity;
 using NLog;
 using NorlaNor.Translation.MicrosoftTranslatorClient;
 

@@ -3,7 +3,7 @@ namespace NorlaNor.Windows.UI
     using System;
     using System.Diagnostics;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using NorlaNor.Windows.App;
     using NorlaNor.Windows.App.Client;

@@ -106,7 +106,7 @@ namespace NorlaNor.Windows.App
                 return;
             }
 
-            this.microsoftTranslatorClient.Speak(text, language, SpeakOptions.Normal, SpeakOutputFormat.Mp3);
+            this.microsoftTranslatorClient.Speak(text, language, SpeakOptions.MinSize, SpeakOutputFormat.Mp3);
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorlaNor.Windows.App;
 using NorlaNor.Windows.App.Client;
 using NorlaNor.Windows.UI.Panels;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorlaNor.Windows.App;
 using NorlaNor.Windows.Properties;
 using NorlaNor.Windows.UI.Forms;

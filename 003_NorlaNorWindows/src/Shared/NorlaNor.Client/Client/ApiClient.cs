@@ -13,7 +13,7 @@ namespace NorlaNor.Windows.App.Client
 {
     public class ApiClient : IApiClient
     {
-        protected static readonly string ApiEndpointBase = "https://dictionary-service.example/";
+        protected static readonly string ApiEndpointBase = Properties.Settings.Default.ApiEndpointBase;
 
         protected static readonly string ApiEndpoint = ApiEndpointBase + "Api/";
 
@@ -142,7 +142,7 @@ namespace NorlaNor.Windows.App.Client
             where T : IApiReturnData
         {
             var result = JsonConvert.DeserializeObject<ApiCallResult<T>>(webResult.Response);
-            if (webResult.StatusCode != HttpStatusCode.OK || result.Status != ApiCallStatus.SUCCESS)
+            if (webResult.StatusCode != HttpStatusCode.OK || result.Status != ApiCallStatus.Ok)
             {
                 throw new ApplicationException(
                     String.Format("Can't push translations to server. Status={0}; Message from server: {1}",
