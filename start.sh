@@ -10,5 +10,5 @@ mono stubs/NorlaNor.StandIns/bin/Release/net48/NorlaNor.StandIns.exe "$port" &
 standins=$!
 trap 'kill $standins 2>/dev/null' EXIT
 
-echo "The Windows client (003_NorlaNorWindows) is not built yet: only the stand-in servers run, on http://127.0.0.1:$port/ (Ctrl+C ends them)."
+echo "The Windows client (003_NorlaNorWindows) builds but cannot start here yet: only the stand-in servers run, on http://127.0.0.1:$port/ (Ctrl+C ends them)."
 wait $standins

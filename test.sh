@@ -8,7 +8,11 @@ dotnet build NorlaNor.sln -c Release -nologo -v q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 log=$(mktemp)
 status=0
-(cd tests/NorlaNor.Tests/bin/Release/net48 && mono "$runner" NorlaNor.Tests.dll -noshadow) 2>&1 | tee "$log" || status=$?
+# The tests run with a home folder of their own (the client keeps its files and settings under it), from the
+# output folder with MONO_IOMAP=all, as the program does, for its backslashed relative paths.
+testhome=$(mktemp -d)
+(cd tests/NorlaNor.Tests/bin/Release/net48 && HOME="$testhome" MONO_IOMAP=all mono "$runner" NorlaNor.Tests.dll -noshadow) 2>&1 | tee "$log" || status=$?
+rm -rf "$testhome"
 
 # The runner's summary as a plain closing line: "Tests: N passed, N failed".
 grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' "$log" | tail -1 \

@@ -33,6 +33,7 @@ namespace NorlaNor.Windows.App
             _backupSourceUpdateManager = backupSourceUpdateManager;
             timer.Tick += TimerOnTick;
             timer.Interval = appSettings.CheckForUpdatesIntervalInHours * 60 * 60 * 1000;
+            ApplicationEvents.GetInstance().CheckForUpdatesSettingsChanged += (sender, args) => EnableDisableTimer();
             EnableDisableTimer();
             CheckForUpdatesInternal(true);
         }

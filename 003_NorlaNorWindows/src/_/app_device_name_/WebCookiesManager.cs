@@ -97,7 +97,7 @@ namespace NorlaNor.Windows.App
             /// <summary>
             /// Single types which may be restored.
             /// </summary>
-            private static readonly string[] AllowedTypes = { "System.Object", "System.String", "System.Uri", "System.DateTime", "System.Boolean", "System.Int32", "System.Int64" };
+            private static readonly string[] AllowedTypes = { "System.Object", "System.String", "System.Uri", "System.DateTime", "System.Boolean", "System.Int32", "System.Int64", "System.Globalization.CompareInfo" };
 
             /// <summary>
             /// Rejects any type not expected in a cookies file.
