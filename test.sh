@@ -8,10 +8,10 @@ dotnet build NorlaNor.sln -c Release -nologo -v q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 log=$(mktemp)
 status=0
-# The tests run with a home folder of their own (the client keeps its files and settings under it), from the
+# The tests run under Xvfb (the client's forms need a display), with a home folder of their own (the client keeps its files and settings under it), from the
 # output folder with MONO_IOMAP=all, as the program does, for its backslashed relative paths.
 testhome=$(mktemp -d)
-(cd tests/NorlaNor.Tests/bin/Release/net48 && HOME="$testhome" MONO_IOMAP=all mono "$runner" NorlaNor.Tests.dll -noshadow) 2>&1 | tee "$log" || status=$?
+(cd tests/NorlaNor.Tests/bin/Release/net48 && HOME="$testhome" MONO_IOMAP=all xvfb-run -a mono "$runner" NorlaNor.Tests.dll -noshadow) 2>&1 | tee "$log" || status=$?
 rm -rf "$testhome"
 
 # The runner's summary as a plain closing line: "Tests: N passed, N failed".

@@ -13,7 +13,14 @@ namespace NorlaNor.Tests
     {
         private static readonly TimeSpan EventTimeout = TimeSpan.FromSeconds(20);
 
-        private readonly MicrosoftTranslatorClient client = new MicrosoftTranslatorClient(null);
+        private readonly StandInsFixture standIns;
+        private readonly MicrosoftTranslatorClient client;
+
+        public MicrosoftTranslatorClientTests(StandInsFixture standIns)
+        {
+            this.standIns = standIns;
+            this.client = standIns.Client;
+        }
 
         [Fact]
         public void TranslateFromChosenLanguage()
@@ -100,10 +107,10 @@ namespace NorlaNor.Tests
         public void UnreachableServiceRaisesFailedEvents()
         {
             string tokenServiceUrl = TranslatorSettings.Default.AccessTokenServiceUrl;
-            TranslatorSettings.Default["AccessTokenServiceUrl"] = "http://127.0.0.1:1/v2/OAuth2-13";
+            TranslatorSettings.Default["AccessTokenServiceUrl"] = StandInsFixture.UnreachableTokenServiceUrl;
             try
             {
-                var unreachableClient = new MicrosoftTranslatorClient(null);
+                var unreachableClient = this.standIns.UnreachableClient;
                 var failures = new List<string>();
                 unreachableClient.TranslateFailedEvent += (sender, args) => failures.Add(args.Message);
                 unreachableClient.DetectLanguageFailedEvent += (sender, args) => failures.Add(args.Message);

@@ -2,22 +2,36 @@ namespace NorlaNor.Tests
 {
     using System;
     using NorlaNor.StandIns;
+    using NorlaNor.Translation.MicrosoftTranslatorClient;
     using Xunit;
     using TranslatorSettings = NorlaNor.Translation.MicrosoftTranslatorClient.Properties.Settings;
 
-    /// <summary>Starts the stand-in servers on the port that the tests' app.config names.</summary>
+    /// <summary>
+    /// Starts the stand-in servers on the port that the tests' app.config names, and makes the translator clients
+    /// before anything else runs: once EF6 has looked for ASP.NET, Mono reads no WCF client endpoint from that config.
+    /// </summary>
     public class StandInsFixture : IDisposable
     {
         public const int Port = 5095;
+        public const string UnreachableTokenServiceUrl = "http://127.0.0.1:1/v2/OAuth2-13";
 
         private readonly StandInServer server = new StandInServer(Port, AppDomain.CurrentDomain.BaseDirectory);
 
         public StandInsFixture()
         {
+            this.server.Start();
+            TranslatorSettings.Default["AccessTokenServiceUrl"] = UnreachableTokenServiceUrl;
+            this.UnreachableClient = new MicrosoftTranslatorClient(null);
+
             // Mono reads application settings from the runner's own config, not the tests' app.config.
             TranslatorSettings.Default["AccessTokenServiceUrl"] = this.server.BaseAddress + "v2/OAuth2-13";
-            this.server.Start();
+            this.Client = new MicrosoftTranslatorClient(null);
         }
+
+        public MicrosoftTranslatorClient Client { get; private set; }
+
+        /// <summary>A client that has not signed in: it signs in at its next call.</summary>
+        public MicrosoftTranslatorClient UnreachableClient { get; private set; }
 
         public void Dispose()
         {
