@@ -3,6 +3,7 @@
 // tab page; a panel is a group box whose items flow in columns; each item is shown by an ordinary control.
 namespace System.Windows.Forms
 {
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Drawing;
@@ -102,7 +103,7 @@ namespace System.Windows.Forms
     /// <summary>A tab of the ribbon, shown as a tab page.</summary>
     public class RibbonTab : Component
     {
-        private readonly FlowLayoutPanel panelsFlow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
+        private readonly FlowLayoutPanel panelsFlow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
 
         public RibbonTab()
         {
@@ -139,23 +140,28 @@ namespace System.Windows.Forms
         }
     }
 
-    /// <summary>A panel of a tab, shown as a group box whose items flow top down in columns.</summary>
+    /// <summary>A panel of a tab, shown as a group box whose items stand in columns as high as the panel.</summary>
     public class RibbonPanel : Component
     {
-        private readonly FlowLayoutPanel itemsFlow = new FlowLayoutPanel
+        private const int ColumnHeight = 84;
+
+        private readonly FlowLayoutPanel columns = new FlowLayoutPanel
             {
-                Location = new Point(3, 18),
-                FlowDirection = FlowDirection.TopDown,
+                Location = new Point(3, 16),
                 AutoSize = true,
-                AutoSizeMode = AutoSizeMode.GrowAndShrink
+                AutoSizeMode = AutoSizeMode.GrowAndShrink,
+                WrapContents = false
             };
+
+        private readonly List<Control> itemControls = new List<Control>();
+        private string text;
 
         public RibbonPanel()
         {
-            this.Box = new GroupBox { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Height = 100 };
-            this.itemsFlow.MaximumSize = new Size(0, 78);
-            this.Box.Controls.Add(this.itemsFlow);
-            this.Items = new RibbonItemCollection(item => this.itemsFlow.Controls.Add(item.CreateControl()));
+            this.Box = new GroupBox { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
+            this.Box.Controls.Add(this.columns);
+            this.Box.HandleCreated += (sender, args) => this.Arrange();
+            this.Items = new RibbonItemCollection(this.Show);
         }
 
         internal GroupBox Box { get; private set; }
@@ -164,8 +170,8 @@ namespace System.Windows.Forms
 
         public string Text
         {
-            get { return this.Box.Text; }
-            set { this.Box.Text = value; }
+            get { return this.text; }
+            set { this.text = value; this.Box.Text = value == null ? null : value.Replace("&", "&&"); }
         }
 
         public bool ButtonMoreEnabled { get; set; }
@@ -173,6 +179,40 @@ namespace System.Windows.Forms
         public bool ButtonMoreVisible { get; set; }
 
         public RibbonPanelFlowDirection FlowsTo { get; set; }
+
+        private void Show(RibbonItem item)
+        {
+            this.itemControls.Add(item.CreateControl());
+            this.Arrange();
+        }
+
+        /// <summary>Puts the items in columns; again when the panel is shown, since hosted controls get their size late.</summary>
+        private void Arrange()
+        {
+            this.columns.Controls.Clear();
+            FlowLayoutPanel column = null;
+            int columnUsed = 0;
+            foreach (Control control in this.itemControls)
+            {
+                int height = (control.AutoSize ? control.PreferredSize.Height : control.Height) + control.Margin.Vertical;
+                if (column == null || columnUsed + height > ColumnHeight)
+                {
+                    column = new FlowLayoutPanel
+                        {
+                            AutoSize = true,
+                            AutoSizeMode = AutoSizeMode.GrowAndShrink,
+                            FlowDirection = FlowDirection.TopDown,
+                            WrapContents = false,
+                            Margin = Padding.Empty
+                        };
+                    this.columns.Controls.Add(column);
+                    columnUsed = 0;
+                }
+
+                column.Controls.Add(control);
+                columnUsed += height;
+            }
+        }
     }
 
     public class RibbonItemCollection : Collection<RibbonItem>
@@ -259,13 +299,12 @@ namespace System.Windows.Forms
         /// <summary>The control that shows the item in a panel.</summary>
         internal virtual Control CreateControl()
         {
-            var button = new Button { AutoSize = true, TextImageRelation = TextImageRelation.ImageBeforeText, ImageAlign = ContentAlignment.MiddleLeft };
+            var button = new Button { AutoSize = true, Margin = new Padding(2) };
             button.Click += (sender, args) => this.PerformClick();
             this.Follow(() =>
             {
-                button.Text = this.text;
+                button.Text = this.text == null ? null : this.text.Replace("&", "&&");
                 button.Enabled = this.enabled;
-                button.Image = this.smallImage ?? this.image;
             });
             return button;
         }
@@ -277,7 +316,7 @@ namespace System.Windows.Forms
             button.Click += (sender, args) => this.PerformClick();
             this.Follow(() =>
             {
-                button.Text = this.text;
+                button.Text = this.text ?? this.toolTip;
                 button.ToolTipText = this.toolTip ?? this.text;
                 button.Enabled = this.enabled;
                 button.Image = this.smallImage ?? this.image;
@@ -400,8 +439,8 @@ namespace System.Windows.Forms
         {
             var label = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
             var textBox = new TextBox { Width = this.TextBoxWidth > 0 ? this.TextBoxWidth : 50 };
-            var up = new Button { Text = "▲", Width = 24, Height = textBox.Height };
-            var down = new Button { Text = "▼", Width = 24, Height = textBox.Height };
+            var up = new Button { Text = "+", Width = 24, Height = textBox.Height };
+            var down = new Button { Text = "-", Width = 24, Height = textBox.Height };
             var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = Padding.Empty };
             row.Controls.AddRange(new Control[] { label, textBox, up, down });
             textBox.TextChanged += (sender, args) => this.TextBoxText = textBox.Text;

@@ -73,6 +73,7 @@ namespace NorlaNor.Windows.App
             }
 
             propertyInfo.SetValue(this.ApplicationSettings, value);
+            this.ApplicationSettings.Save();
         }
     }
 }

@@ -52,7 +52,7 @@ namespace NorlaNor.Windows.App.Helpers
 
             public HotKeyWindow()
             {
-                this.CreateHandle(new CreateParams());
+                this.CreateHandle(new CreateParams { Caption = "NorlaNor hot keys" });
             }
 
             public event EventHandler<KeyPressedEventArgs> KeyPressed;

@@ -28,6 +28,13 @@ namespace NorlaNor.Windows.UI.Forms
         private void LoadHistory()
         {
             historyGrid.DataSource = historyManager.GetTranslationHistory();
+        }
+
+        /// <summary>
+        /// Names the columns once they are made: they are made when the data is bound, not when the source is set.
+        /// </summary>
+        private void HandleDataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
             historyGrid.Columns["ID"].Visible = false;
             historyGrid.Columns["LanguageFrom"].HeaderText = "From";
             historyGrid.Columns["LanguageTo"].HeaderText = "To";
@@ -69,6 +76,7 @@ namespace NorlaNor.Windows.UI.Forms
             historyGrid.ReadOnly = true;
             historyGrid.RowHeadersVisible = false;
             historyGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            historyGrid.DataBindingComplete += HandleDataBindingComplete;
             // 
             // buttonsPanel
             // 

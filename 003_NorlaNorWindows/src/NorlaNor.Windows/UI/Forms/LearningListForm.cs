@@ -32,6 +32,13 @@ namespace NorlaNor.Windows.UI.Forms
         private void LoadTranslations()
         {
             translationsGrid.DataSource = learningManager.GetTranslationToLearn();
+        }
+
+        /// <summary>
+        /// Names the columns once they are made: they are made when the data is bound, not when the source is set.
+        /// </summary>
+        private void HandleDataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
             translationsGrid.Columns["Guid"].Visible = false;
             translationsGrid.Columns["ModTime"].Visible = false;
             translationsGrid.Columns["OrTxt"].HeaderText = "Original";
@@ -101,6 +108,7 @@ namespace NorlaNor.Windows.UI.Forms
             translationsGrid.ReadOnly = true;
             translationsGrid.RowHeadersVisible = false;
             translationsGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            translationsGrid.DataBindingComplete += HandleDataBindingComplete;
             // 
             // buttonsPanel
             // 

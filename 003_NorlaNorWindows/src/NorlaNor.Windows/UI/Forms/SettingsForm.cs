@@ -42,6 +42,7 @@ namespace NorlaNor.Windows.UI.Forms
             txtProxyPassword.Text = appSettings.ProxyPassword.DecryptString().ToInsecureString();
             chkCheckForUpdates.Checked = appSettings.CheckForUpdates;
             chkDebugLogging.Checked = loggingManager.IsDebugLevelEnabled;
+            HandleUseProxyChanged(this, EventArgs.Empty);
         }
 
         private void btnOk_Click(object sender, EventArgs e)

@@ -81,6 +81,7 @@ namespace NorlaNor.Windows.UI.Panels
 
         private void BoxStartApplicationAutomaticallyOnCheckBoxCheckChanged(object sender, EventArgs eventArgs)
         {
+            this.SettingsManager.SetSettingValue("IsStartAppAutomatically", boxStartApplicationAutomatically.Checked);
             this.SettingsManager.SetAutostartupOptions(boxStartApplicationAutomatically.Checked);
         }
 
