@@ -9,9 +9,10 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 log=$(mktemp)
 status=0
 # The tests run under Xvfb (the client's forms need a display), with a home folder of their own (the client keeps its files and settings under it), from the
-# output folder with MONO_IOMAP=all, as the program does, for its backslashed relative paths.
+# output folder with MONO_IOMAP=all and Mono's config with the Windows API stand-in, on one core, as ./start.sh
+# runs the program.
 testhome=$(mktemp -d)
-(cd tests/NorlaNor.Tests/bin/Release/net48 && HOME="$testhome" MONO_IOMAP=all xvfb-run -a mono "$runner" NorlaNor.Tests.dll -noshadow) 2>&1 | tee "$log" || status=$?
+(cd tests/NorlaNor.Tests/bin/Release/net48 && HOME="$testhome" MONO_IOMAP=all xvfb-run -a taskset -c 0 mono --config NorlaNor.mono.config "$runner" NorlaNor.Tests.dll -noshadow) 2>&1 | tee "$log" || status=$?
 rm -rf "$testhome"
 
 # The runner's summary as a plain closing line: "Tests: N passed, N failed".

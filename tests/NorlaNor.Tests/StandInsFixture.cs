@@ -3,12 +3,16 @@ namespace NorlaNor.Tests
     using System;
     using NorlaNor.StandIns;
     using NorlaNor.Translation.MicrosoftTranslatorClient;
+    using NorlaNor.Windows.App;
+    using Unity;
     using Xunit;
+    using ClientSettings = NorlaNor.Windows.Properties.Settings;
     using TranslatorSettings = NorlaNor.Translation.MicrosoftTranslatorClient.Properties.Settings;
 
     /// <summary>
     /// Starts the stand-in servers on the port that the tests' app.config names, and makes the translator clients
-    /// before anything else runs: once EF6 has looked for ASP.NET, Mono reads no WCF client endpoint from that config.
+    /// and the first database query before anything else runs: once System.Web is loaded (EF6 and the client load
+    /// it), Mono reads nothing more from the tests' app.config, neither WCF endpoints nor ADO.NET providers.
     /// </summary>
     public class StandInsFixture : IDisposable
     {
@@ -26,6 +30,14 @@ namespace NorlaNor.Tests
             // Mono reads application settings from the runner's own config, not the tests' app.config.
             TranslatorSettings.Default["AccessTokenServiceUrl"] = this.server.BaseAddress + "v2/OAuth2-13";
             this.Client = new MicrosoftTranslatorClient(null);
+
+            // The client's own translator client, and its NorlaNor cloud and backup update addresses, on the stand-ins.
+            ClientSettings.Default["ApiEndpointBase"] = this.server.BaseAddress;
+            ClientSettings.Default["BackupUrlsFileLocation"] = this.server.BaseAddress + "backup/update_urls";
+            var container = ConfiguredUnityContainer.GetContainer();
+            container.Resolve<IMicrosoftTranslatorClient>();
+            container.Resolve<ILocalDatabaseManager>().Init();
+            container.Resolve<ITranslationHistoryManager>().GetTranslationHistory();
         }
 
         public MicrosoftTranslatorClient Client { get; private set; }
