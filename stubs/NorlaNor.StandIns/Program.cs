@@ -2,15 +2,24 @@
 namespace NorlaNor.StandIns
 {
     using System;
-    using System.IO;
     using System.Threading;
 
     public static class Program
     {
         public const int DefaultPort = 5085;
 
+        /// <summary>
+        /// NorlaNor.StandIns.exe [port]: serves until it is ended.
+        /// NorlaNor.StandIns.exe login BASE_ADDRESS USER_NAME: logs in and stores the cookie for the client.
+        /// </summary>
         public static void Main(string[] args)
         {
+            if (args.Length == 3 && args[0] == "login")
+            {
+                LoginStep.LogIn(args[1], args[2]);
+                return;
+            }
+
             int port = args.Length > 0 ? int.Parse(args[0]) : DefaultPort;
             string dataDirectory = AppDomain.CurrentDomain.BaseDirectory;
 

@@ -24,7 +24,11 @@ namespace NorlaNor.StandIns
             this.BaseAddress = String.Format("http://127.0.0.1:{0}/", port);
             this.listener.Prefixes.Add(this.BaseAddress);
             this.services.Add(new TranslatorStandIn(Path.Combine(dataDirectory, "words.tsv")));
+            this.Cloud = new CloudStandIn(Path.Combine(dataDirectory, "versions.xml"));
+            this.services.Add(this.Cloud);
         }
+
+        public CloudStandIn Cloud { get; private set; }
 
         public string BaseAddress { get; private set; }
 

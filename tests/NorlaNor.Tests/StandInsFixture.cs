@@ -42,6 +42,11 @@ namespace NorlaNor.Tests
 
         public MicrosoftTranslatorClient Client { get; private set; }
 
+        public StandInServer Server
+        {
+            get { return this.server; }
+        }
+
         /// <summary>A client that has not signed in: it signs in at its next call.</summary>
         public MicrosoftTranslatorClient UnreachableClient { get; private set; }
 
