@@ -155,6 +155,22 @@ namespace NorlaNor.Tests
         }
 
         [Fact]
+        public void LearnTranslationOpensTheEntryFormThatSavesToTheList()
+        {
+            var learningManager = ConfiguredUnityContainer.GetContainer().Resolve<ILearningManager>();
+            learningManager.RemoveAll(false);
+
+            this.main.OnUi(() => { this.events.OnLearningRequested(new Language("en"), new Language("de"), "the cat", "die katze"); return 0; });
+
+            Form entry = this.main.WaitFor(() => Application.OpenForms.OfType<LearningEntryAddForm>().FirstOrDefault(), f => f != null);
+            Assert.Equal("die katze", this.main.OnUi(() => entry.Controls.Find("txtTranslation", true).Single().Text));
+            this.main.OnUi(() => { ((Button)entry.Controls.Find("btnOk", true).Single()).PerformClick(); return 0; });
+
+            Assert.True(this.main.OnUi(() => entry.IsDisposed || !entry.Visible));
+            Assert.Contains(learningManager.GetTranslationToLearn(), t => t.OrTxt == "the cat" && t.LngTo == "de");
+        }
+
+        [Fact]
         public void SettingsTabCheckBoxesAreSavedBeforeTheirAction()
         {
             var settingsManager = ConfiguredUnityContainer.GetContainer().Resolve<ISettingsManager>();
