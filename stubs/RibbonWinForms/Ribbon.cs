@@ -10,31 +10,22 @@ namespace System.Windows.Forms
 
     public enum RibbonOrbStyle
     {
-        Office_2007,
-        Office_2010,
         Office_2013
     }
 
     public enum RibbonTheme
     {
-        Normal,
         Blue
     }
 
     public enum RibbonElementSizeMode
     {
-        None,
-        DropDown,
-        Overflow,
         Compact,
-        Medium,
-        Large
+        Medium
     }
 
     public enum RibbonPanelFlowDirection
     {
-        Left,
-        Right,
         Bottom
     }
 
@@ -245,9 +236,7 @@ namespace System.Windows.Forms
 
         public enum RibbonItemTextAlignment
         {
-            Left,
-            Center,
-            Right
+            Left
         }
 
         public event EventHandler Click;
@@ -350,10 +339,6 @@ namespace System.Windows.Forms
 
     public class RibbonSeparator : RibbonItem
     {
-        internal override Control CreateControl()
-        {
-            return new Label { Width = 2, Height = 70, BorderStyle = BorderStyle.Fixed3D };
-        }
     }
 
     public class RibbonCheckBox : RibbonItem

@@ -84,19 +84,6 @@ namespace System.Data.Entity.SqlServerCompact
                 case DbExpressionKind.Limit:
                     var limit = (DbLimitExpression)e;
                     return string.Format("SELECT * FROM ({0}) LIMIT {1}", this.Sql(limit.Argument), this.Sql(limit.Limit));
-                case DbExpressionKind.Distinct:
-                    return string.Format("SELECT DISTINCT * FROM ({0})", this.Sql(((DbDistinctExpression)e).Argument));
-                case DbExpressionKind.CrossJoin:
-                    return "SELECT * FROM " + string.Join(", ", ((DbCrossJoinExpression)e).Inputs.Select(this.From));
-                case DbExpressionKind.InnerJoin:
-                case DbExpressionKind.LeftOuterJoin:
-                    var join = (DbJoinExpression)e;
-                    return string.Format(
-                        "SELECT * FROM {0} {1} JOIN {2} ON {3}",
-                        this.From(join.Left),
-                        e.ExpressionKind == DbExpressionKind.InnerJoin ? "INNER" : "LEFT OUTER",
-                        this.From(join.Right),
-                        this.Sql(join.JoinCondition));
                 case DbExpressionKind.IsEmpty:
                     return "NOT EXISTS (" + this.Sql(((DbIsEmptyExpression)e).Argument) + ")";
                 case DbExpressionKind.NewInstance:
@@ -123,24 +110,10 @@ namespace System.Data.Entity.SqlServerCompact
                     return "NULL";
                 case DbExpressionKind.Equals:
                     return this.Binary((DbBinaryExpression)e, "=");
-                case DbExpressionKind.NotEquals:
-                    return this.Binary((DbBinaryExpression)e, "<>");
-                case DbExpressionKind.LessThan:
-                    return this.Binary((DbBinaryExpression)e, "<");
-                case DbExpressionKind.LessThanOrEquals:
-                    return this.Binary((DbBinaryExpression)e, "<=");
-                case DbExpressionKind.GreaterThan:
-                    return this.Binary((DbBinaryExpression)e, ">");
-                case DbExpressionKind.GreaterThanOrEquals:
-                    return this.Binary((DbBinaryExpression)e, ">=");
                 case DbExpressionKind.And:
                     return this.Binary((DbBinaryExpression)e, "AND");
                 case DbExpressionKind.Or:
                     return this.Binary((DbBinaryExpression)e, "OR");
-                case DbExpressionKind.Plus:
-                    return this.Binary((DbBinaryExpression)e, "+");
-                case DbExpressionKind.Minus:
-                    return this.Binary((DbBinaryExpression)e, "-");
                 case DbExpressionKind.Not:
                     return "(NOT " + this.Sql(((DbNotExpression)e).Argument) + ")";
                 case DbExpressionKind.IsNull:
@@ -171,12 +144,8 @@ namespace System.Data.Entity.SqlServerCompact
             {
                 case "ToUpper":
                     return "UPPER(" + arguments[0] + ")";
-                case "ToLower":
-                    return "LOWER(" + arguments[0] + ")";
                 case "Trim":
                     return "TRIM(" + arguments[0] + ")";
-                case "Length":
-                    return "LENGTH(" + arguments[0] + ")";
                 case "NewGuid":
                     return "RANDOM()";
                 default:
