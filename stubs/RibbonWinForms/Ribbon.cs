@@ -424,8 +424,8 @@ namespace System.Windows.Forms
         {
             var label = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
             var textBox = new TextBox { Width = this.TextBoxWidth > 0 ? this.TextBoxWidth : 50 };
-            var up = new Button { Text = "+", Width = 24, Height = textBox.Height };
-            var down = new Button { Text = "-", Width = 24, Height = textBox.Height };
+            var up = new Button { Text = "+", Width = 24, AutoSize = true, Margin = new Padding(3, 0, 3, 0) };
+            var down = new Button { Text = "-", Width = 24, AutoSize = true, Margin = new Padding(3, 0, 3, 0) };
             var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = Padding.Empty };
             row.Controls.AddRange(new Control[] { label, textBox, up, down });
             textBox.TextChanged += (sender, args) => this.TextBoxText = textBox.Text;

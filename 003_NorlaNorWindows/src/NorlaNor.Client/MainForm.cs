@@ -169,6 +169,9 @@ namespace NorlaNor.Windows
 				return;
 			}
 			mainForm.Shown += mainForm_Load;			
+			//The main form may be shown already (Mono raises Shown at the first Show, before this handler is attached).
+			if (mainForm.Visible)
+				mainForm_Load(mainForm, EventArgs.Empty);
 			Application.Run(mainForm);
 		}
 
@@ -202,8 +205,7 @@ namespace NorlaNor.Windows
 			if (splashForm == null)
 				return;
 
-			MainForm f = (MainForm)sender;
-			f.Invoke(observerUiStop);			
+			splashForm.Invoke(observerUiStop);			
 			//splashForm dispose may (but may not) be called from stop method thus .Dispose after is safer
 			splashForm.Dispose();
 			splashForm = null;

@@ -114,6 +114,7 @@ namespace NorlaNor.Windows
             applicationEvents.ApplicationExitRequested += (sender, args) =>
                                                           {
                                                               canClose = true;
+                                                              notifyIcon.Visible = false;
                                                               Close();
                                                           };
 
@@ -235,6 +236,8 @@ namespace NorlaNor.Windows
         private void MainForm_Shown(object sender, EventArgs e)
         {
            Refresh();
+           if (applicationSettings.IsHideWindowToTrayOnStart)
+               Hide();
         }
 
         private void ShowMainWindowMenuItemOnClick(object sender, EventArgs eventArgs)
