@@ -190,6 +190,27 @@ namespace NorlaNor.Tests
         }
 
         [Fact]
+        public void DebugLoggingOfOtherSettingsTurnsDebugAndTraceOnAndOff()
+        {
+            NLog.Logger log = NLog.LogManager.GetLogger("DebugLoggingTest");
+            foreach (bool debug in new[] { true, false })
+            {
+                this.main.OnUi(() =>
+                {
+                    var settingsForm = new SettingsForm();
+                    settingsForm.Show();
+                    ((CheckBox)settingsForm.Controls.Find("chkDebugLogging", true).Single()).Checked = debug;
+                    ((Button)settingsForm.Controls.Find("btnOk", true).Single()).PerformClick();
+                    return 0;
+                });
+
+                Assert.Equal(debug, log.IsDebugEnabled);
+                Assert.Equal(debug, log.IsTraceEnabled);
+                Assert.True(log.IsInfoEnabled);
+            }
+        }
+
+        [Fact]
         public void ClosingHidesTheWindowAndOpeningShowsItAgain()
         {
             // No balloon: Xvfb has no tray, and Mono's balloon window outlives the display at the end of the run.

@@ -109,6 +109,7 @@ namespace NorlaNor.Windows.App
             ElapsedTimeWatch.Stop();
             if (ElapsedTimeWatch.Elapsed.CompareTo(QuickTranslateTriggerThreshold) <= 0)
             {
+                ElapsedTimeWatch.Reset();
                 return true;
             }
 

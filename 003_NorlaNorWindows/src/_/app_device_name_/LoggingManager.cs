@@ -25,7 +25,7 @@ namespace NorlaNor.Windows.App
 
             foreach (LoggingRule rule in LogManager.Configuration.LoggingRules)
             {
-                rule.EnableLoggingForLevel(loggingThreshold);
+                rule.SetLoggingLevels(loggingThreshold, LogLevel.Fatal);
             }
 
             LogManager.ReconfigExistingLoggers();
