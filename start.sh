@@ -14,7 +14,7 @@ standins=$!
 trap 'kill $standins 2>/dev/null' EXIT
 
 # The copy that runs, with the loopback addresses in its config.
-rm -rf "$run" && mkdir -p "$run" && cp -r 003_NorlaNorWindows/bin/Release/net48/. "$run/"
+rm -rf "$run" && mkdir -p "$run" && cp -r NorlaNor.Windows/bin/Release/net48/. "$run/"
 sed -i -e "s#https://datamarket.accesscontrol.windows.net/#http://127.0.0.1:$port/#" \
        -e "s#http://api.microsofttranslator.com/V2/soap.svc#http://127.0.0.1:$port/V2/Soap.svc#" \
        -e "s#https://dictionary-service.example/#http://127.0.0.1:$port/#" \
