@@ -24,7 +24,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
         public readonly Language From;
         public readonly Language To;
         public readonly string TranslatedText;
-        public readonly bool IsLanguageLanguageAutodetected;
+        public readonly bool IsLanguageAutodetected;
 
         public TranslateEventArgs(string originalText, string translatedText, Language from, Language to, EventStates eventState, string message = "", bool isLanguageAutodetected = false)
             : base(eventState, EventTypes.Translate, message)
@@ -33,7 +33,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
             this.TranslatedText = translatedText;
             this.From = from;
             this.To = to;
-            this.IsLanguageLanguageAutodetected = isLanguageAutodetected;
+            this.IsLanguageAutodetected = isLanguageAutodetected;
         }
     }
 

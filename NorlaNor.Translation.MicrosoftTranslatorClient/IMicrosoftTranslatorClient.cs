@@ -7,7 +7,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
     public interface IMicrosoftTranslatorClient
     {
         event EventHandler<TranslateEventArgs> TranslateStartedEvent;
-        event EventHandler<TranslateEventArgs> TranlateCompletedEvent;
+        event EventHandler<TranslateEventArgs> TranslateCompletedEvent;
         event EventHandler<TranslateEventArgs> TranslateFailedEvent;
 
         event EventHandler<DetectLanguageEventArgs> DetectLanguageStartedEvent;

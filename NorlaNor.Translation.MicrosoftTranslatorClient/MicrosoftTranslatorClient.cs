@@ -35,267 +35,15 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                 ,"sv","sv-se","zh-chs","zh-cht","zh-cn","zh-hk","zh-tw"
             };
 
-        private EventHandler<TranslateEventArgs> translateStartedEvent;
-        private EventHandler<TranslateEventArgs> translateCompletedEvent;
-        private EventHandler<TranslateEventArgs> translateFailedEvent;
-        private EventHandler<DetectLanguageEventArgs> detectLanguageStartedEvent;
-        private EventHandler<DetectLanguageEventArgs> detectLanguageCompletedEvent;
-        private EventHandler<DetectLanguageEventArgs> detectLanguageFailedEvent;
-        private EventHandler<SpeakEventArgs> speakStartedEvent;
-        private EventHandler<SpeakEventArgs> speakCompletedEvent;
-        private EventHandler<SpeakEventArgs> speakFailedEvent;
-
-        public event EventHandler<TranslateEventArgs> TranslateStartedEvent
-        {
-            add
-            {
-                EventHandler<TranslateEventArgs> handler = this.translateStartedEvent;
-                EventHandler<TranslateEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<TranslateEventArgs> value2 = (EventHandler<TranslateEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<TranslateEventArgs>>(ref this.translateStartedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<TranslateEventArgs> handler = this.translateStartedEvent;
-                EventHandler<TranslateEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<TranslateEventArgs> value2 = (EventHandler<TranslateEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<TranslateEventArgs>>(ref this.translateStartedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<TranslateEventArgs> TranlateCompletedEvent
-        {
-            add
-            {
-                EventHandler<TranslateEventArgs> handler = this.translateCompletedEvent;
-                EventHandler<TranslateEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<TranslateEventArgs> value2 = (EventHandler<TranslateEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<TranslateEventArgs>>(ref this.translateCompletedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<TranslateEventArgs> handler = this.translateCompletedEvent;
-                EventHandler<TranslateEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<TranslateEventArgs> value2 = (EventHandler<TranslateEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<TranslateEventArgs>>(ref this.translateCompletedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<TranslateEventArgs> TranslateFailedEvent
-        {
-            add
-            {
-                EventHandler<TranslateEventArgs> handler = this.translateFailedEvent;
-                EventHandler<TranslateEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<TranslateEventArgs> value2 = (EventHandler<TranslateEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<TranslateEventArgs>>(ref this.translateFailedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<TranslateEventArgs> handler = this.translateFailedEvent;
-                EventHandler<TranslateEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<TranslateEventArgs> value2 = (EventHandler<TranslateEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<TranslateEventArgs>>(ref this.translateFailedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<DetectLanguageEventArgs> DetectLanguageStartedEvent
-        {
-            add
-            {
-                EventHandler<DetectLanguageEventArgs> handler = this.detectLanguageStartedEvent;
-                EventHandler<DetectLanguageEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<DetectLanguageEventArgs> value2 = (EventHandler<DetectLanguageEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<DetectLanguageEventArgs>>(ref this.detectLanguageStartedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<DetectLanguageEventArgs> handler = this.detectLanguageStartedEvent;
-                EventHandler<DetectLanguageEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<DetectLanguageEventArgs> value2 = (EventHandler<DetectLanguageEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<DetectLanguageEventArgs>>(ref this.detectLanguageStartedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<DetectLanguageEventArgs> DetectLanguageCompletedEvent
-        {
-            add
-            {
-                EventHandler<DetectLanguageEventArgs> handler = this.detectLanguageCompletedEvent;
-                EventHandler<DetectLanguageEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<DetectLanguageEventArgs> value2 = (EventHandler<DetectLanguageEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<DetectLanguageEventArgs>>(ref this.detectLanguageCompletedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<DetectLanguageEventArgs> handler = this.detectLanguageCompletedEvent;
-                EventHandler<DetectLanguageEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<DetectLanguageEventArgs> value2 = (EventHandler<DetectLanguageEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<DetectLanguageEventArgs>>(ref this.detectLanguageCompletedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<DetectLanguageEventArgs> DetectLanguageFailedEvent
-        {
-            add
-            {
-                EventHandler<DetectLanguageEventArgs> handler = this.detectLanguageFailedEvent;
-                EventHandler<DetectLanguageEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<DetectLanguageEventArgs> value2 = (EventHandler<DetectLanguageEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<DetectLanguageEventArgs>>(ref this.detectLanguageFailedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<DetectLanguageEventArgs> handler = this.detectLanguageFailedEvent;
-                EventHandler<DetectLanguageEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<DetectLanguageEventArgs> value2 = (EventHandler<DetectLanguageEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<DetectLanguageEventArgs>>(ref this.detectLanguageFailedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<SpeakEventArgs> SpeakStartedEvent
-        {
-            add
-            {
-                EventHandler<SpeakEventArgs> handler = this.speakStartedEvent;
-                EventHandler<SpeakEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<SpeakEventArgs> value2 = (EventHandler<SpeakEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<SpeakEventArgs>>(ref this.speakStartedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<SpeakEventArgs> handler = this.speakStartedEvent;
-                EventHandler<SpeakEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<SpeakEventArgs> value2 = (EventHandler<SpeakEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<SpeakEventArgs>>(ref this.speakStartedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<SpeakEventArgs> SpeakCompletedEvent
-        {
-            add
-            {
-                EventHandler<SpeakEventArgs> handler = this.speakCompletedEvent;
-                EventHandler<SpeakEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<SpeakEventArgs> value2 = (EventHandler<SpeakEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<SpeakEventArgs>>(ref this.speakCompletedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<SpeakEventArgs> handler = this.speakCompletedEvent;
-                EventHandler<SpeakEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<SpeakEventArgs> value2 = (EventHandler<SpeakEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<SpeakEventArgs>>(ref this.speakCompletedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
-
-        public event EventHandler<SpeakEventArgs> SpeakFailedEvent
-        {
-            add
-            {
-                EventHandler<SpeakEventArgs> handler = this.speakFailedEvent;
-                EventHandler<SpeakEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<SpeakEventArgs> value2 = (EventHandler<SpeakEventArgs>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<SpeakEventArgs>>(ref this.speakFailedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler<SpeakEventArgs> handler = this.speakFailedEvent;
-                EventHandler<SpeakEventArgs> handler2;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler<SpeakEventArgs> value2 = (EventHandler<SpeakEventArgs>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<SpeakEventArgs>>(ref this.speakFailedEvent, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
+        public event EventHandler<TranslateEventArgs> TranslateStartedEvent;
+        public event EventHandler<TranslateEventArgs> TranslateCompletedEvent;
+        public event EventHandler<TranslateEventArgs> TranslateFailedEvent;
+        public event EventHandler<DetectLanguageEventArgs> DetectLanguageStartedEvent;
+        public event EventHandler<DetectLanguageEventArgs> DetectLanguageCompletedEvent;
+        public event EventHandler<DetectLanguageEventArgs> DetectLanguageFailedEvent;
+        public event EventHandler<SpeakEventArgs> SpeakStartedEvent;
+        public event EventHandler<SpeakEventArgs> SpeakCompletedEvent;
+        public event EventHandler<SpeakEventArgs> SpeakFailedEvent;
 
         private bool isAuthentificated = false;
 
@@ -321,9 +69,9 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
         {
             ValidateArguments(text, from, to);
 
-            if (this.translateStartedEvent != null)
+            if (this.TranslateStartedEvent != null)
             {
-                this.translateStartedEvent(
+                this.TranslateStartedEvent(
                     this.eventSender,
                     new TranslateEventArgs(text, null, from, to, EventStates.RequestStarted));
             }
@@ -344,9 +92,9 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
             }
             this.ValidateTextLength(text);
 
-            if (this.detectLanguageStartedEvent != null)
+            if (this.DetectLanguageStartedEvent != null)
             {
-                this.detectLanguageStartedEvent(this.eventSender, new DetectLanguageEventArgs(null, EventStates.RequestStarted));
+                this.DetectLanguageStartedEvent(this.eventSender, new DetectLanguageEventArgs(null, EventStates.RequestStarted));
             }
 
             Task<Language>.Factory.StartNew(() => DoDetectLanguage(text));
@@ -376,9 +124,9 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                 throw new ApplicationException(String.Format("Speech for {0} Language is not supported.", language));
             }
 
-            if (this.speakStartedEvent != null)
+            if (this.SpeakStartedEvent != null)
             {
-                this.speakStartedEvent(this.eventSender, new SpeakEventArgs(EventStates.RequestStarted, EventTypes.Speak, null, null));
+                this.SpeakStartedEvent(this.eventSender, new SpeakEventArgs(EventStates.RequestStarted, EventTypes.Speak, null, null));
             }
 
             Task.Factory.StartNew(() => this.DoSpeak(text, language, speakOptions, format));
@@ -482,9 +230,9 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
 
                     log.Debug("Speak operation succeded succeded");
 
-                    if (this.speakCompletedEvent != null)
+                    if (this.SpeakCompletedEvent != null)
                     {
-                        this.speakCompletedEvent(
+                        this.SpeakCompletedEvent(
                             this.eventSender,
                             new SpeakEventArgs(EventStates.RequestFinished, EventTypes.Speak, soundFileUrl, soundFileLocalPath));
                     }
@@ -506,9 +254,9 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
 
                 string errorMessage = "Speak operation failed: " + error.Message + Environment.NewLine + error.StackTrace;
                 log.Error(errorMessage);
-                if (this.speakFailedEvent != null)
+                if (this.SpeakFailedEvent != null)
                 {
-                    this.speakFailedEvent(this.eventSender, new SpeakEventArgs(EventStates.RequestFailed, EventTypes.Speak, null, errorMessage)); ;
+                    this.SpeakFailedEvent(this.eventSender, new SpeakEventArgs(EventStates.RequestFailed, EventTypes.Speak, null, errorMessage));
                 }
             }
         }
@@ -532,11 +280,11 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                     log.Debug("Detect Language succeded: " + detectedLanguageString);
                     var detectedLanguage = new Language(detectedLanguageString);
 
-                    if (this.detectLanguageCompletedEvent != null)
+                    if (this.DetectLanguageCompletedEvent != null)
                     {
                         if (sendSuccessEvent)
                         {
-                            this.detectLanguageCompletedEvent(this.eventSender, new DetectLanguageEventArgs(detectedLanguage, EventStates.RequestFinished));
+                            this.DetectLanguageCompletedEvent(this.eventSender, new DetectLanguageEventArgs(detectedLanguage, EventStates.RequestFinished));
                         }
                     }
 
@@ -558,9 +306,9 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
 
                 string errorMessage = "Detect language operation failed: " + error.Message + Environment.NewLine + error.StackTrace;
                 log.Error(errorMessage);
-                if (this.detectLanguageFailedEvent != null)
+                if (this.DetectLanguageFailedEvent != null)
                 {
-                    this.detectLanguageFailedEvent(this.eventSender, new DetectLanguageEventArgs(null, EventStates.RequestFailed, errorMessage));
+                    this.DetectLanguageFailedEvent(this.eventSender, new DetectLanguageEventArgs(null, EventStates.RequestFailed, errorMessage));
                 }
             }
 
@@ -596,11 +344,11 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                     log.Debug("Translate succeded");
 
                     var eventArgs = new TranslateEventArgs(text, translatedText, fromLanguage, to, EventStates.RequestFinished, "", isLanguageAutoDetected);
-                    if (this.translateCompletedEvent != null)
+                    if (this.TranslateCompletedEvent != null)
                     {
                         if (sendSuccessEvent)
                         {
-                            this.translateCompletedEvent(this.eventSender, eventArgs);
+                            this.TranslateCompletedEvent(this.eventSender, eventArgs);
                         }
                     }
 
@@ -622,9 +370,9 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
 
                 string errorMessage = "Translate failed: " + error.Message + Environment.NewLine + error.StackTrace;
                 log.Error(errorMessage);
-                if (this.translateFailedEvent != null)
+                if (this.TranslateFailedEvent != null)
                 {
-                    this.translateFailedEvent(this.eventSender, new TranslateEventArgs(text, null, from, to, EventStates.RequestFailed, errorMessage));
+                    this.TranslateFailedEvent(this.eventSender, new TranslateEventArgs(text, null, from, to, EventStates.RequestFailed, errorMessage));
                 }
 
                 return null;

@@ -48,7 +48,7 @@ namespace NorlaNor.Windows.App
         /// </summary>
         public void Listen()
         {
-            this.translatorClient.TranlateCompletedEvent += (sender, args) =>
+            this.translatorClient.TranslateCompletedEvent += (sender, args) =>
             {
                 Task.Run(() =>
                 {

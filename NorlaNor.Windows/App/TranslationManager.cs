@@ -31,7 +31,7 @@ namespace NorlaNor.Windows.App
             this.FormsManager = formsManager;
             this.microsoftTranslatorClient = microsoftTranslatorClient;
 
-            microsoftTranslatorClient.TranlateCompletedEvent += this.TranslatorClientOnTranlateCompletedEvent;
+            microsoftTranslatorClient.TranslateCompletedEvent += this.TranslatorClientOnTranslateCompletedEvent;
             microsoftTranslatorClient.SpeakCompletedEvent += this.TranslatorClientOnSpeakCompletedEvent;
             microsoftTranslatorClient.TranslateFailedEvent += (sender, args) =>
             {
@@ -49,7 +49,7 @@ namespace NorlaNor.Windows.App
             });
         }
 
-        private void TranslatorClientOnTranlateCompletedEvent(object sender, TranslateEventArgs translateEventArgs)
+        private void TranslatorClientOnTranslateCompletedEvent(object sender, TranslateEventArgs translateEventArgs)
         {
             this.UpdateFormTitle(translateEventArgs);
             MainForm.MainFormInstance.TranslationPanelSourceLanguage = translateEventArgs.From;
@@ -60,7 +60,7 @@ namespace NorlaNor.Windows.App
         private void UpdateFormTitle(TranslateEventArgs translateEventArgs)
         {
             var fromTitle = translateEventArgs.From.LanguageName;
-            if (translateEventArgs.IsLanguageLanguageAutodetected)
+            if (translateEventArgs.IsLanguageAutodetected)
             {
                 fromTitle = translateEventArgs.From + " (Auto Detected)";
             }

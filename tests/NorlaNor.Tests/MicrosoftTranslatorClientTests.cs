@@ -29,7 +29,7 @@ namespace NorlaNor.Tests
 
             Assert.Equal(EventStates.RequestFinished, result.EventState);
             Assert.Equal("Gut morgen, welt!", result.TranslatedText);
-            Assert.False(result.IsLanguageLanguageAutodetected);
+            Assert.False(result.IsLanguageAutodetected);
         }
 
         [Fact]
@@ -39,7 +39,7 @@ namespace NorlaNor.Tests
 
             Assert.Equal("takk mon venn", result.TranslatedText);
             Assert.Equal(new Language("fr"), result.From);
-            Assert.True(result.IsLanguageLanguageAutodetected);
+            Assert.True(result.IsLanguageAutodetected);
         }
 
         [Fact]
@@ -48,7 +48,7 @@ namespace NorlaNor.Tests
             var events = new List<TranslateEventArgs>();
             var completed = new ManualResetEventSlim();
             this.client.TranslateStartedEvent += (sender, args) => events.Add(args);
-            this.client.TranlateCompletedEvent += (sender, args) => { events.Add(args); completed.Set(); };
+            this.client.TranslateCompletedEvent += (sender, args) => { events.Add(args); completed.Set(); };
 
             this.client.TranslateAsync("hund", new Language("de"), new Language("en"));
 
