@@ -27,7 +27,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
         private readonly LanguageServiceClient languageServiceClient = new LanguageServiceClient();
         private readonly int textMaxLength = Properties.Settings.Default.MaxTextLengthToTranslate;
 
-        private static List<string> supportedTextToSpeechLanguaes = new List<string>
+        private static List<string> supportedTextToSpeechLanguages = new List<string>
             {
                 "ca","ca-es","da","da-dk","de","de-de","en","en-au","en-ca","en-gb"
                 ,"en-in","en-us","es","es-es","es-mx","fi","fi-fi","fr","fr-ca","fr-fr","it","it-it","ja","ja-jp"
@@ -139,7 +139,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                 return false;
             }
 
-            return supportedTextToSpeechLanguaes.Contains(language.LanguageCode.ToLower());
+            return supportedTextToSpeechLanguages.Contains(language.LanguageCode.ToLower());
         }
 
         #endregion
@@ -175,7 +175,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
 
                     log.Debug("InitSupportedTextToSpeachLanguages operation succeded succeded, received {0} languages", result.Length);
 
-                    supportedTextToSpeechLanguaes = new List<string>(result);
+                    supportedTextToSpeechLanguages = new List<string>(result);
                 }
             }
             catch (Exception error)
@@ -207,19 +207,19 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                     this.DoAuthentificate();
                 }
 
-                Language fromLanguge = language;
+                Language fromLanguage = language;
 
                 if (language == Language.DetectLanguage)
                 {
                     log.Debug("Speak method needs to detect language.");
-                    fromLanguge = this.DoDetectLanguage(text);
+                    fromLanguage = this.DoDetectLanguage(text);
                 }
 
                 log.Debug("Starting DoSpeak request.");
                 using (new OperationContextScope(this.languageServiceClient.InnerChannel))
                 {
                     OperationContext.Current.OutgoingMessageProperties[HttpRequestMessageProperty.Name] = this.authentificationHttpProperty;
-                    var soundFileUrl = this.languageServiceClient.Speak(string.Empty, text, fromLanguge.LanguageCode, format.ToString(), speakOptions.ToString());
+                    var soundFileUrl = this.languageServiceClient.Speak(string.Empty, text, fromLanguage.LanguageCode, format.ToString(), speakOptions.ToString());
 
                     if (String.IsNullOrWhiteSpace(soundFileUrl))
                     {
@@ -382,10 +382,10 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
         private void DoAuthentificate()
         {
             log.Debug("Authentificating...");
-            AdmAccessToken accessTocken = this.admAuthentication.GetAccessToken();
+            AdmAccessToken admAccessToken = this.admAuthentication.GetAccessToken();
 
             this.isAuthentificated = true;
-            this.accessToken = "Bearer " + accessTocken.access_token;
+            this.accessToken = "Bearer " + admAccessToken.access_token;
 
             this.authentificationHttpProperty = new HttpRequestMessageProperty();
             this.authentificationHttpProperty.Method = "POST";

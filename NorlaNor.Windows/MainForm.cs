@@ -21,7 +21,7 @@ namespace NorlaNor.Windows
         private readonly ApplicationEvents applicationEvents = ApplicationEvents.GetInstance();
         protected Logger Log=LogManager.GetCurrentClassLogger();
 
-        private  ITranslationManager tranlationMgr;
+        private  ITranslationManager translationManager;
         private  ILearningManager learningManager;
         private  IHotKeysHandlerManager hotKeysHandlerManager;
         private  ISearchEngineManager searchEngineManager;
@@ -78,7 +78,7 @@ namespace NorlaNor.Windows
         {
             var cont = ConfiguredUnityContainer.GetContainer();
             _notificationManager = cont.Resolve<INotificationManager>();
-            tranlationMgr = cont.Resolve<ITranslationManager>();
+            translationManager = cont.Resolve<ITranslationManager>();
             var dbMgr = cont.Resolve<ILocalDatabaseManager>();
             dbMgr.Init();
             hotKeysHandlerManager = cont.Resolve<IHotKeysHandlerManager>();
@@ -95,10 +95,10 @@ namespace NorlaNor.Windows
         {
             applicationEvents.ClearInputs += translationInputPanel.ClearEventHandler;
             applicationEvents.TextToTranslateChanged += ribbonMainTabNew.HandleTextToTranslateChanged;
-            applicationEvents.TranslateRequested += tranlationMgr.TranslationRequestedHandler;
+            applicationEvents.TranslateRequested += translationManager.TranslationRequestedHandler;
 
-            applicationEvents.TextToSpeechRequested += tranlationMgr.HandleListenTranslation;
-            applicationEvents.QuickTranslateRequested += tranlationMgr.HandleQuickTranslateRequest;
+            applicationEvents.TextToSpeechRequested += translationManager.HandleListenTranslation;
+            applicationEvents.QuickTranslateRequested += translationManager.HandleQuickTranslateRequest;
 
             applicationEvents.OpenMainFormRequested += (sender, args) =>
                                                        {
@@ -190,7 +190,7 @@ namespace NorlaNor.Windows
 
         public  void UpdateAjaxLoaderVisibility(bool visible)
         {
-            ThreadAwareUiManipulator.UpdateVisitility(translationInputPanel.translationLoaderBox, visible);
+            ThreadAwareUiManipulator.UpdateVisibility(translationInputPanel.translationLoaderBox, visible);
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)

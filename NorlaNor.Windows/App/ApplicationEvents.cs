@@ -54,7 +54,7 @@ namespace NorlaNor.Windows.App
         /// <param name="to"></param>
         /// <param name="original"></param>
         /// <param name="translation"></param>
-        public delegate void GeneralEvenHandler(Language from, Language to, string original, string translation);
+        public delegate void GeneralEventHandler(Language from, Language to, string original, string translation);
 
         /// <summary>
         /// On application exit read. The code should start in its way to exit...
@@ -64,7 +64,7 @@ namespace NorlaNor.Windows.App
         /// <summary>
         /// Fires when learn should be saved
         /// </summary>
-        public event GeneralEvenHandler SaveToLearningListRequested;
+        public event GeneralEventHandler SaveToLearningListRequested;
 
         /// <summary>
         /// The search request handler.
@@ -147,7 +147,7 @@ namespace NorlaNor.Windows.App
         public void OnLearningRequested(Language languageFrom, Language languageTo, string sourceText,
                                         string translationText)
         {
-            GeneralEvenHandler tmp = SaveToLearningListRequested;
+            GeneralEventHandler tmp = SaveToLearningListRequested;
 
             if (tmp != null)
             {

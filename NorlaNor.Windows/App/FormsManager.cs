@@ -29,7 +29,7 @@ namespace NorlaNor.Windows.App
 
         public void DisplayQuickTranslateForm(Language @from, Language to, string originalText, Point cursorPosition)
         {
-            quickTranslateForm.DisplayTranslatioin(from, to, originalText, cursorPosition);
+            quickTranslateForm.DisplayTranslation(from, to, originalText, cursorPosition);
         }
 
         public void DisplayLearningEntryForm(Language from, Language to, string originalText, string translatedText)

@@ -25,7 +25,7 @@ namespace NorlaNor.Windows.App
 
         List<TranslationModel> ListNew();
 
-        void MarkAsSynced(List<string> translatioins);
+        void MarkAsSynced(List<string> translations);
 
         void MarkAsLearned(List<string> translationsToMarkAsLearned, bool isSync);
 

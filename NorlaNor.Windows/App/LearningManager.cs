@@ -222,19 +222,19 @@ namespace NorlaNor.Windows.App
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-        public void MarkAsSynced(List<string> translatioins)
+        public void MarkAsSynced(List<string> translations)
         {
-            if (translatioins == null)
-                throw new ArgumentNullException("translatioins");
+            if (translations == null)
+                throw new ArgumentNullException("translations");
 
-            if (translatioins.Count == 0)
+            if (translations.Count == 0)
                 return;
 
             using (var datastore = this.DatabaseManager.GetDataStore())
             {
                 var errors = new List<Exception>();
 
-                foreach (var translationGuid in translatioins)
+                foreach (var translationGuid in translations)
                 {
                     try
                     {

@@ -15,7 +15,7 @@ namespace NorlaNor.Windows.App
         private readonly IBackupSourceUpdateManager _backupSourceUpdateManager;
         private readonly Settings appSettings = Settings.Default;
         private readonly Timer timer = new Timer();
-        private readonly Version currenVersion = Assembly.GetEntryAssembly().GetName().Version;
+        private readonly Version currentVersion = Assembly.GetEntryAssembly().GetName().Version;
         private readonly Logger logger = LogManager.GetCurrentClassLogger();
 
         public WindowsAppUpdateManager(IApiClient apiClient, IBackupSourceUpdateManager backupSourceUpdateManager)
@@ -117,12 +117,12 @@ namespace NorlaNor.Windows.App
             Common.ClientAppVersion result = null;
             try
             {
-                result = apiClient.FindUpdates(currenVersion, Common.ClientAppType.Windows);
+                result = apiClient.FindUpdates(currentVersion, Common.ClientAppType.Windows);
             }
             catch (Exception e)
             {
                 logger.Warn("API-based check for updates failed with exception: [{0}], trying other sources.",e.Message);
-                result = _backupSourceUpdateManager.FindUpdates(currenVersion, Common.ClientAppType.Windows);
+                result = _backupSourceUpdateManager.FindUpdates(currentVersion, Common.ClientAppType.Windows);
                 logger.Warn("Backup update check succeeded.");
             }
             return result;

@@ -103,7 +103,7 @@ namespace NorlaNor.Windows.UI
             }
         }
 
-        public static void UpdateVisitility(Control control, bool isVisible)
+        public static void UpdateVisibility(Control control, bool isVisible)
         {
             if (SyncForm.InvokeRequired)
             {

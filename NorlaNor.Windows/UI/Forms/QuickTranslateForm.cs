@@ -27,7 +27,7 @@ namespace NorlaNor.Windows.UI.Forms
         /// <summary>
         /// Translates the text and shows the translation at the cursor position. May be called from any thread.
         /// </summary>
-        public void DisplayTranslatioin(Language from, Language to, string originalText, Point cursorPosition)
+        public void DisplayTranslation(Language from, Language to, string originalText, Point cursorPosition)
         {
             var translatorClient = ConfiguredUnityContainer.GetContainer().Resolve<IMicrosoftTranslatorClient>();
             TranslateEventArgs result = translatorClient.Translate(originalText, from, to);
