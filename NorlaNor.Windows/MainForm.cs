@@ -31,7 +31,7 @@ namespace NorlaNor.Windows
         private  ITranslationHistoryListener historyListener;
         private  ILearningScheduler learningScheduler;
         private  IAppUpdateManager updateManager;
-        private INotificationManager _notificationManager;
+        private INotificationManager notificationManager;
         private readonly Settings applicationSettings = Settings.Default;
 
         private  QuickAccessToolbarActionHandlers quickAccessToolbarActionHandlers = new QuickAccessToolbarActionHandlers();
@@ -77,7 +77,7 @@ namespace NorlaNor.Windows
         private void InitializeDependencies()
         {
             var cont = ConfiguredUnityContainer.GetContainer();
-            _notificationManager = cont.Resolve<INotificationManager>();
+            notificationManager = cont.Resolve<INotificationManager>();
             translationManager = cont.Resolve<ITranslationManager>();
             var dbMgr = cont.Resolve<ILocalDatabaseManager>();
             dbMgr.Init();
@@ -123,12 +123,12 @@ namespace NorlaNor.Windows
                                                           try
                                                           {
                                                               cloudConnector.HandleSynchronizeRequest();
-                                                              _notificationManager.Info("Synchronization", "Synchronization completed successfully.");
+                                                              notificationManager.Info("Synchronization", "Synchronization completed successfully.");
 
                                                           }
                                                           catch (Exception e)
                                                           {
-                                                              _notificationManager.Error(
+                                                              notificationManager.Error(
                                                                   "Synchronization failed",
                                                                   "Unable to synchronize translations with cloud." +
                                                                   "\r\nError: " + e.Message);
@@ -195,7 +195,7 @@ namespace NorlaNor.Windows
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (keyData == (Keys.Control|Keys.Back| Keys.MButton | Keys.LButton))
+            if (keyData == (Keys.Control | Keys.Enter))
             {
                 applicationEvents.OnTranslateRequested();
                 return true;

@@ -27,17 +27,17 @@ namespace NorlaNor.Windows
 		private static readonly Logger Log = LogManager.GetCurrentClassLogger();
 		public static SplashForm splashForm = null;
 
-		#region Observer Ui Handlers
-		private static ThreadStart observerUiStart = () =>
+		#region Splash Ui Handlers
+		private static ThreadStart splashUiStart = () =>
 		{
 			splashForm = new SplashForm();
 			Application.Run(splashForm);
 		};
-		private static MethodInvoker observerUiStop = () =>		
+		private static MethodInvoker splashUiStop = () =>		
 		{
 			splashForm.Close();
 		};
-		#endregion Observer Ui Handlers
+		#endregion Splash Ui Handlers
 
 		#region Windows OS Functions
 
@@ -139,7 +139,7 @@ namespace NorlaNor.Windows
 			Application.SetCompatibleTextRenderingDefault(false);
 			
 
-			var splashThread = new Thread(observerUiStart);
+			var splashThread = new Thread(splashUiStart);
 			splashThread.SetApartmentState(ApartmentState.STA);
 			splashThread.Start();
 
@@ -168,10 +168,10 @@ namespace NorlaNor.Windows
 				MessageBox.Show("Can't start application: " + ex.Message, "NorlaNor Client", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
-			mainForm.Shown += mainForm_Load;			
+			mainForm.Shown += mainForm_Shown;			
 			//The main form may be shown already (Mono raises Shown at the first Show, before this handler is attached).
 			if (mainForm.Visible)
-				mainForm_Load(mainForm, EventArgs.Empty);
+				mainForm_Shown(mainForm, EventArgs.Empty);
 			Application.Run(mainForm);
 		}
 
@@ -198,14 +198,14 @@ namespace NorlaNor.Windows
 		}
 
 		/// <summary>
-		/// Main form handler for Load event. Removes splash form when main form loads.
+		/// Main form handler for Shown event. Removes splash form when main form loads.
 		/// </summary>
-		static void mainForm_Load(object sender, EventArgs e)
+		static void mainForm_Shown(object sender, EventArgs e)
 		{
 			if (splashForm == null)
 				return;
 
-			splashForm.Invoke(observerUiStop);			
+			splashForm.Invoke(splashUiStop);			
 			//splashForm dispose may (but may not) be called from stop method thus .Dispose after is safer
 			splashForm.Dispose();
 			splashForm = null;

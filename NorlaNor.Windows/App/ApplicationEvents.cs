@@ -136,11 +136,11 @@ namespace NorlaNor.Windows.App
 
         public void OnSearchTextRequested(string query)
         {
-            SearchRequestHandler query1 = SearchTextRequested;
+            SearchRequestHandler tmp = SearchTextRequested;
 
-            if (query1 != null)
+            if (tmp != null)
             {
-                query1(query);
+                tmp(query);
             }
         }
 

@@ -20,9 +20,9 @@ namespace NorlaNor.Windows.App
 
         protected Logger Log = LogManager.GetCurrentClassLogger();
 
-        public HotKeysHandlerManager(INotificationManager _notificationManager)
+        public HotKeysHandlerManager(INotificationManager notificationManager)
         {
-            NotificationManager = _notificationManager;
+            NotificationManager = notificationManager;
         }
 
         public void RegisterGlobalHotkeys()

@@ -20,11 +20,11 @@ namespace NorlaNor.Windows.App
         readonly IFreshnessManager _freshnessManager;
         protected readonly NorlaNor.Windows.Properties.Settings ApplicationSettings = NorlaNor.Windows.Properties.Settings.Default;
 
-        public LearningManager(ILocalDatabaseManager databaseManager, IFormsManager formsManager, INotificationManager _notificationManager, IFreshnessManager freshnessManager)
+        public LearningManager(ILocalDatabaseManager databaseManager, IFormsManager formsManager, INotificationManager notificationManager, IFreshnessManager freshnessManager)
         {
             this.DatabaseManager = databaseManager;
             this.FormsManager = formsManager;
-            this.NotificationManager = _notificationManager;
+            this.NotificationManager = notificationManager;
             _freshnessManager = freshnessManager;
         }
 
@@ -209,11 +209,11 @@ namespace NorlaNor.Windows.App
 
             using (var datastore = this.DatabaseManager.GetDataStore())
             {
-                var wordsToDelete = datastore.Translations
+                var newWords = datastore.Translations
                                              .Where(t => t.IsEnabled == true 
                                                 && t.IsSynced == false);
 
-                foreach (Translation translation in wordsToDelete)
+                foreach (Translation translation in newWords)
                 {
                     entries.Add(ToModel(translation));
                 }

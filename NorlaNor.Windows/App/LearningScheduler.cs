@@ -22,9 +22,9 @@ namespace NorlaNor.Windows.App
             this.timer.Tick += TimerOnTick;
             
             // subscribe for the settings change
-            ApplicationEvents.GetInstance().LearningSettingsChanged += delegate(bool parameter)
+            ApplicationEvents.GetInstance().LearningSettingsChanged += delegate(bool isLearningEnabled)
             {
-                if (parameter)
+                if (isLearningEnabled)
                 {
                     this.Start();
                 }
@@ -34,9 +34,9 @@ namespace NorlaNor.Windows.App
                 }
             };
 
-            ApplicationEvents.GetInstance().LearningIntervalChanged += delegate(ushort parameter)
+            ApplicationEvents.GetInstance().LearningIntervalChanged += delegate(ushort newLearningIntervalMin)
             {
-                this.timer.Interval = this.MinutesToMs(parameter);
+                this.timer.Interval = this.MinutesToMs(newLearningIntervalMin);
             };
 
             if (appSettings.LearnWordsPeriodically)

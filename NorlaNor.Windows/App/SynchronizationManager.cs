@@ -32,7 +32,7 @@ namespace NorlaNor.Windows.App
         /// <summary>
         /// The notification manager.
         /// </summary>
-        private readonly INotificationManager _notificationManager;
+        private readonly INotificationManager notificationManager;
 
         /// <summary>
         /// The freshness manager.
@@ -54,13 +54,13 @@ namespace NorlaNor.Windows.App
         /// </summary>
         /// <param name="apiClient">Service api client.</param>
         /// <param name="learningManager">The learning manager.</param>
-        /// <param name="_notificationManager">The notification manager.</param>
+        /// <param name="notificationManager">The notification manager.</param>
         /// <param name="freshnessManager">The freshness manager.</param>
-        public SynchronizationManager(IApiClient apiClient, ILearningManager learningManager, INotificationManager _notificationManager, IFreshnessManager freshnessManager)
+        public SynchronizationManager(IApiClient apiClient, ILearningManager learningManager, INotificationManager notificationManager, IFreshnessManager freshnessManager)
         {
             this.apiClient = apiClient;
             this.learningManager = learningManager;
-            this._notificationManager = _notificationManager;
+            this.notificationManager = notificationManager;
             this._freshnessManager = freshnessManager;
 
             this.timer.Interval = this.appSettings.AutoSynchronizationIntervalMinutes * 60 * 1000;
@@ -222,7 +222,7 @@ namespace NorlaNor.Windows.App
                     {
                         var message = "SynchronizationManager.SyncPullNew: error when adding item from server. Exception: " + e.Message;
                         this.logger.Error(message);
-                        this._notificationManager.Error("Synchronization with cloud", message);
+                        this.notificationManager.Error("Synchronization with cloud", message);
                     }
                 }
             }

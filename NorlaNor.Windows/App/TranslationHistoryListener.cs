@@ -18,7 +18,7 @@ namespace NorlaNor.Windows.App
         /// <summary>
         /// Notification manager.
         /// </summary>
-        private readonly INotificationManager _notificationManager;
+        private readonly INotificationManager notificationManager;
 
         /// <summary>
         /// Translator client.
@@ -34,12 +34,12 @@ namespace NorlaNor.Windows.App
         /// Initializes a new instance of the <see cref="TranslationHistoryListener"/> class.
         /// </summary>
         /// <param name="historyManager">History manager.</param>
-        /// <param name="_notificationManager">Notification manager.</param>
+        /// <param name="notificationManager">Notification manager.</param>
         /// <param name="translatorClient">Translator client.</param>
-        public TranslationHistoryListener(ITranslationHistoryManager historyManager, INotificationManager _notificationManager, IMicrosoftTranslatorClient translatorClient)
+        public TranslationHistoryListener(ITranslationHistoryManager historyManager, INotificationManager notificationManager, IMicrosoftTranslatorClient translatorClient)
         {
             this.historyManager = historyManager;
-            this._notificationManager = _notificationManager;
+            this.notificationManager = notificationManager;
             this.translatorClient = translatorClient;
         }
 
@@ -60,7 +60,7 @@ namespace NorlaNor.Windows.App
                     {
                         var message = "Unable to save history: " + e.Message;
                         this.log.Error(message);
-                        this._notificationManager.Error("Translation history", message);
+                        this.notificationManager.Error("Translation history", message);
                     }
                 });
             };

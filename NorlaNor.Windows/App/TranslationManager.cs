@@ -23,11 +23,11 @@ namespace NorlaNor.Windows.App
         protected Logger Log = LogManager.GetCurrentClassLogger();
         private readonly IMicrosoftTranslatorClient microsoftTranslatorClient;
 
-        public TranslationManager(ILocalDatabaseManager databaseManager, INotificationManager _notificationManager, IFormsManager formsManager,
+        public TranslationManager(ILocalDatabaseManager databaseManager, INotificationManager notificationManager, IFormsManager formsManager,
             ITranslationHistoryManager historyManager, IMicrosoftTranslatorClient microsoftTranslatorClient)
         {
             this.DatabaseManager = databaseManager;
-            this.NotificationManager = _notificationManager;
+            this.NotificationManager = notificationManager;
             this.FormsManager = formsManager;
             this.microsoftTranslatorClient = microsoftTranslatorClient;
 

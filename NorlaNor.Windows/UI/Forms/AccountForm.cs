@@ -18,14 +18,14 @@ namespace NorlaNor.Windows.UI.Forms
     {
         private readonly IApiClient apiClient;
         private readonly Properties.Settings appSettings = Properties.Settings.Default;
-        private readonly INotificationManager _notificationManager;
+        private readonly INotificationManager notificationManager;
         private IContainer components;
         private PictureBox loaderPictureBox;
 
         public AccountForm()
         {
             apiClient = ConfiguredUnityContainer.GetContainer().Resolve<IApiClient>();
-            _notificationManager = ConfiguredUnityContainer.GetContainer().Resolve<INotificationManager>();
+            notificationManager = ConfiguredUnityContainer.GetContainer().Resolve<INotificationManager>();
 
             InitializeComponent();
             RefreshAccountForm();
@@ -77,7 +77,7 @@ namespace NorlaNor.Windows.UI.Forms
                 }
                 catch (Exception ex)
                 {
-                    _notificationManager.Error("NorlaNor Account", "Unable to obtain information.\r\nError: " + ex.Message);
+                    notificationManager.Error("NorlaNor Account", "Unable to obtain information.\r\nError: " + ex.Message);
                     ThreadAwareUiManipulator.CloseForm(this);
                 }
             });

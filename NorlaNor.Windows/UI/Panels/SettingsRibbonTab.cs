@@ -6,7 +6,7 @@ using NorlaNor.Windows.App;
 using NorlaNor.Windows.Properties;
 using NorlaNor.Windows.UI.Forms;
 using NLog;
-using MsTranslationsClient = NorlaNor.Translation.MicrosoftTranslatorClient.Language;
+using Language = NorlaNor.Translation.MicrosoftTranslatorClient.Language;
 
 namespace NorlaNor.Windows.UI.Panels
 {
@@ -75,8 +75,8 @@ namespace NorlaNor.Windows.UI.Panels
 
         public void InitLanguageSelectControls()
         {
-            UiComponentsHelper.InitLanguageComboBox(this.selectLanguageFrom, true, new MsTranslationsClient(this.ApplicationSettings.QuickTranslateLanguageFrom));
-            UiComponentsHelper.InitLanguageComboBox(this.selectLanguageTo, false, new MsTranslationsClient(this.ApplicationSettings.QuickTranslateLanguageTo));
+            UiComponentsHelper.InitLanguageComboBox(this.selectLanguageFrom, true, new Language(this.ApplicationSettings.QuickTranslateLanguageFrom));
+            UiComponentsHelper.InitLanguageComboBox(this.selectLanguageTo, false, new Language(this.ApplicationSettings.QuickTranslateLanguageTo));
         }
 
         private void BoxStartApplicationAutomaticallyOnCheckBoxCheckChanged(object sender, EventArgs eventArgs)
@@ -87,7 +87,7 @@ namespace NorlaNor.Windows.UI.Panels
 
         private void HandleLanguageFromChanged(object sender, EventArgs e)
         {
-            var from = this.selectLanguageFrom.SelectedItem as MsTranslationsClient;
+            var from = this.selectLanguageFrom.SelectedItem as Language;
             if (from == null)
             {
                 this.Log.Warn("HandleLanguageFromChanged: from is null");
@@ -103,7 +103,7 @@ namespace NorlaNor.Windows.UI.Panels
 
         private void HandleLanguageToChanged(object sender, EventArgs e)
         {
-            var to = selectLanguageTo.SelectedItem as MsTranslationsClient;
+            var to = selectLanguageTo.SelectedItem as Language;
             if (to == null)
             {
                 this.Log.Warn("HandleLanguageToChanged: to is null");
