@@ -61,8 +61,7 @@ namespace NorlaNor.Windows.App
                         }
                     }
 
-                    ClientAppVersion findInternal = FindInternal(targetUrls, currentAppVersion, clientAppType);
-                    return findInternal;
+                    return FindInternal(targetUrls, currentAppVersion, clientAppType);
                 }
                 catch (Exception ex)
                 {

@@ -17,8 +17,7 @@ namespace NorlaNor.Windows.App
 
         public IAuthenticationForm GetAuthenticationForm()
         {
-            var form = new AuthenticationForm();
-            return form;
+            return new AuthenticationForm();
         }
 
         public void ShowHistoryForm()
@@ -27,7 +26,7 @@ namespace NorlaNor.Windows.App
             form.Show();
         }
 
-        public void DisplayQuickTranslateForm(Language @from, Language to, string originalText, Point cursorPosition)
+        public void DisplayQuickTranslateForm(Language from, Language to, string originalText, Point cursorPosition)
         {
             quickTranslateForm.DisplayTranslation(from, to, originalText, cursorPosition);
         }

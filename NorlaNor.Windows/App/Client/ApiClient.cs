@@ -82,7 +82,7 @@ namespace NorlaNor.Windows.App.Client
         public void LogOut()
         {
             WebCookiesManager.ClearCookies();
-            var uri = new Uri(ApiEndpoint + "LogOff");
+            var uri = new Uri(ApiEndpoint + LogoutEndpoint);
             WebRequestResult webResult = WebRequestManager.GetWebResponse(uri, "");
             AssertVerifyResultOk<NullReturnData>(webResult);
         }
