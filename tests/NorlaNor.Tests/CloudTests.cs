@@ -16,7 +16,7 @@ namespace NorlaNor.Tests
     using Unity;
     using Xunit;
 
-    /// <summary>The client's cloud jobs through its own classes, against the NorlaNor cloud stand-in.</summary>
+    /// <summary>The account, synchronization, update check and usage data through the client's own classes, against the NorlaNor cloud stand-in.</summary>
     [Collection("StandIns")]
     public class CloudTests
     {
