@@ -147,8 +147,8 @@ namespace NorlaNor.Windows
 			UpgradeSettingsIfNeeded();
 
 			//Generate a Guid for new clients
-			Guid fakeGuid;
-			if (String.IsNullOrWhiteSpace(Settings.Default.ClientGuid) || !Guid.TryParse(Settings.Default.ClientGuid, out fakeGuid))
+			Guid parsedGuid;
+			if (String.IsNullOrWhiteSpace(Settings.Default.ClientGuid) || !Guid.TryParse(Settings.Default.ClientGuid, out parsedGuid))
 			{
 				Settings.Default.ClientGuid = Guid.NewGuid().ToString();
 				Settings.Default.Save();

@@ -255,13 +255,13 @@ namespace NorlaNor.Windows.App
             }
         }
 
-        public void OnLearningSettingsChanged(bool isLeaningEnabled)
+        public void OnLearningSettingsChanged(bool isLearningEnabled)
         {
             GenericPropertyHandler<bool> tmp = LearningSettingsChanged;
 
             if (tmp != null)
             {
-                tmp(isLeaningEnabled);
+                tmp(isLearningEnabled);
             }
         }
 

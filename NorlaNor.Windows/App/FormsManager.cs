@@ -45,8 +45,8 @@ namespace NorlaNor.Windows.App
 
         public void ShowLearningSimpleForm(List<TranslationModel> translations, Action resetTimerAction)
         {
-            var opendForms = Application.OpenForms;
-            if (opendForms.OfType<ILearningForm>().Any())
+            var openForms = Application.OpenForms;
+            if (openForms.OfType<ILearningForm>().Any())
             {
                 logger.Info("Learning form already opened.");
                 return;

@@ -55,7 +55,7 @@ namespace NorlaNor.Windows.App
         {
             try
             {
-                if (!IfControlPressed())
+                if (!IsControlPressed())
                 {
                     return;
                 }
@@ -68,7 +68,7 @@ namespace NorlaNor.Windows.App
             }
         }
 
-        private static bool IfControlPressed()
+        private static bool IsControlPressed()
         {
             var statusR = IsKeyPushedDown(Keys.RControlKey);
             var statusL = IsKeyPushedDown(Keys.LControlKey);
