@@ -13,7 +13,7 @@ namespace NorlaNor.Windows.App
         private static readonly Stopwatch ElapsedTimeWatch = new Stopwatch();
 
         private static readonly GlobalKeyboardHook GlobalKeyboardHook = new GlobalKeyboardHook();
-        private static readonly TimeSpan QuickTranslateTriggerThreshold = new TimeSpan(days: 0, hours: 0, minutes: 0, seconds: 0, milliseconds: 1000);
+        private static readonly TimeSpan QuickTranslateTriggerThreshold = TimeSpan.FromSeconds(1);
 
         private static readonly HotKeysHelper HotKeyHelper = new HotKeysHelper();
         protected readonly INotificationManager NotificationManager;
@@ -72,12 +72,7 @@ namespace NorlaNor.Windows.App
         {
             var statusR = IsKeyPushedDown(Keys.RControlKey);
             var statusL = IsKeyPushedDown(Keys.LControlKey);
-            if (!statusL)
-            {
-                return statusR;
-            }
-
-            return true;
+            return statusL || statusR;
         }
 
         private static bool IsKeyPushedDown(Keys vKey)
