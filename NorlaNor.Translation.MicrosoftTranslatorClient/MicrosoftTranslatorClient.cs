@@ -45,7 +45,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
         public event EventHandler<SpeakEventArgs> SpeakCompletedEvent;
         public event EventHandler<SpeakEventArgs> SpeakFailedEvent;
 
-        private bool isAuthentificated = false;
+        private volatile bool isAuthentificated = false;
 
         private string accessToken;
         private HttpRequestMessageProperty authentificationHttpProperty;
@@ -188,6 +188,7 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                     if (!isRetrying)
                     {
                         InitSupportedTextToSpeachLanguages(true);
+                        return;
                     }
                 }
 
@@ -213,6 +214,10 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                 {
                     log.Debug("Speak method needs to detect language.");
                     fromLanguage = this.DoDetectLanguage(text);
+                    if (fromLanguage == null)
+                    {
+                        throw new ApplicationException("Can't detect the language of the text.");
+                    }
                 }
 
                 log.Debug("Starting DoSpeak request.");
@@ -337,6 +342,10 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
                     {
                         isLanguageAutoDetected = true;
                         fromLanguage = DoDetectLanguage(text, sendSuccessEvent, false);
+                        if (fromLanguage == null)
+                        {
+                            throw new ApplicationException("Can't detect the language of the text.");
+                        }
                     }
 
                     var translatedText = this.languageServiceClient.Translate("", text, fromLanguage.LanguageCode, to.LanguageCode, DefaultContentType, Category);
@@ -384,13 +393,14 @@ namespace NorlaNor.Translation.MicrosoftTranslatorClient
             log.Debug("Authentificating...");
             AdmAccessToken admAccessToken = this.admAuthentication.GetAccessToken();
 
-            this.isAuthentificated = true;
             this.accessToken = "Bearer " + admAccessToken.access_token;
 
-            this.authentificationHttpProperty = new HttpRequestMessageProperty();
-            this.authentificationHttpProperty.Method = "POST";
+            var httpProperty = new HttpRequestMessageProperty();
+            httpProperty.Method = "POST";
 
-            this.authentificationHttpProperty.Headers.Add("Authorization", this.accessToken);
+            httpProperty.Headers.Add("Authorization", this.accessToken);
+            this.authentificationHttpProperty = httpProperty;
+            this.isAuthentificated = true;
 
             log.Debug("Authentificated successfuly.");
         }

@@ -4,6 +4,7 @@ namespace NorlaNor.Tests
     using System.Collections.Generic;
     using System.IO;
     using System.Threading;
+    using NorlaNor.StandIns;
     using NorlaNor.Translation.MicrosoftTranslatorClient;
     using Xunit;
     using TranslatorSettings = NorlaNor.Translation.MicrosoftTranslatorClient.Properties.Settings;
@@ -119,6 +120,18 @@ namespace NorlaNor.Tests
                 Assert.Null(unreachableClient.Translate("hello", Language.DetectLanguage, new Language("de")));
                 Assert.Equal(2, failures.Count);
                 Assert.StartsWith("Translate failed", failures[0]);
+
+                // signed in with a token that the translator refuses: the detection fails, and the translation says so
+                using (var otherTokenService = new StandInServer(StandInsFixture.Port + 1, AppDomain.CurrentDomain.BaseDirectory))
+                {
+                    otherTokenService.Start();
+                    TranslatorSettings.Default["AccessTokenServiceUrl"] = otherTokenService.BaseAddress + "v2/OAuth2-13";
+                    failures.Clear();
+
+                    Assert.Null(unreachableClient.Translate("hallo welt", Language.DetectLanguage, new Language("en")));
+                    Assert.StartsWith("Detect language operation failed", failures[0]);
+                    Assert.StartsWith("Translate failed: Can't detect the language of the text.", failures[1]);
+                }
             }
             finally
             {
