@@ -26,11 +26,13 @@ namespace NorlaNor.Windows
 	{
 		private static readonly Logger Log = LogManager.GetCurrentClassLogger();
 		public static SplashForm splashForm = null;
+		private static readonly ManualResetEvent splashHandleCreated = new ManualResetEvent(false);
 
 		#region Splash Ui Handlers
 		private static ThreadStart splashUiStart = () =>
 		{
 			splashForm = new SplashForm();
+			splashForm.HandleCreated += (sender, e) => splashHandleCreated.Set();
 			Application.Run(splashForm);
 		};
 		private static MethodInvoker splashUiStop = () =>		
@@ -162,7 +164,8 @@ namespace NorlaNor.Windows
 			}
 			catch (Exception ex)
 			{
-				splashForm.Close();
+				splashHandleCreated.WaitOne();
+				splashForm.Invoke(splashUiStop);
 				splashForm = null;
 				Log.Error("Can't start the app. Message=[{0}]. Stack trace={1}.", ex.Message, ex.StackTrace);
 				MessageBox.Show("Can't start application: " + ex.Message, "NorlaNor Client", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -202,6 +205,7 @@ namespace NorlaNor.Windows
 		/// </summary>
 		static void mainForm_Shown(object sender, EventArgs e)
 		{
+			splashHandleCreated.WaitOne();
 			if (splashForm == null)
 				return;
 

@@ -59,7 +59,7 @@ namespace NorlaNor.Windows.App
         private void TimerOnTick(object sender, EventArgs eventArgs)
         {
             logger.Debug("LearningScheduler.TimerTick");
-            this.TeachTranslationsRun(false);
+            this.TeachTranslationsRun(true);
         }
 
         private void TeachTranslationsRun(bool suppressErrorMessage)
@@ -92,7 +92,7 @@ namespace NorlaNor.Windows.App
 
         public void ShowNow()
         {
-            this.TeachTranslationsRun(true);
+            this.TeachTranslationsRun(false);
         }
 
         private void RestartTimer()

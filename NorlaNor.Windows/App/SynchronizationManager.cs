@@ -112,14 +112,18 @@ namespace NorlaNor.Windows.App
         /// <summary>
         /// Just prevents multiple started syncs.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public void Synchronize()
         {
             this.logger.Debug("Begin synchronize");
-            if (this.busy)
+            lock (this)
             {
-                this.logger.Warn("Currently busy");
-                return;
+                if (this.busy)
+                {
+                    this.logger.Warn("Currently busy");
+                    return;
+                }
+
+                this.busy = true;
             }
 
             try

@@ -79,6 +79,36 @@ namespace NorlaNor.Tests
         }
 
         [Fact]
+        public void SynchronizationAskedForWhileOneRunsIsSkipped()
+        {
+            var container = ConfiguredUnityContainer.GetContainer();
+            var requests = new HeldRequests(container.Resolve<IWebRequestManager>());
+            var apiClient = new ApiClient(container.Resolve<ILocalFilesManager>(), container.Resolve<IFormsManager>(), requests, container.Resolve<IWebCookiesManager>());
+            var synchronizationManager = new SynchronizationManager(apiClient, container.Resolve<ILearningManager>(), container.Resolve<INotificationManager>(), container.Resolve<IFreshnessManager>());
+            requests.Release.Reset();
+            var first = new Thread(synchronizationManager.Synchronize);
+            first.Start();
+            for (int i = 0; i < 100 && requests.Count == 0; i++)
+            {
+                Thread.Sleep(100);
+            }
+
+            try
+            {
+                var second = new Thread(synchronizationManager.Synchronize);
+                second.Start();
+
+                Assert.True(second.Join(5000));
+                Assert.Equal(1, requests.Count);
+            }
+            finally
+            {
+                requests.Release.Set();
+                first.Join(5000);
+            }
+        }
+
+        [Fact]
         public void UpdateIsFoundThroughTheApiAndTheBackupSource()
         {
             var backupSource = ConfiguredUnityContainer.GetContainer().Resolve<IBackupSourceUpdateManager>();
@@ -138,6 +168,37 @@ namespace NorlaNor.Tests
             using (var reader = new StreamReader(response.GetResponseStream()))
             {
                 return JsonConvert.DeserializeObject<ApiCallResult<SynchronizationBatch>>(reader.ReadToEnd()).ReturnData;
+            }
+        }
+
+        /// <summary>Web requests that wait while Release is reset, counting those made meanwhile.</summary>
+        private class HeldRequests : IWebRequestManager
+        {
+            private readonly IWebRequestManager requests;
+
+            public HeldRequests(IWebRequestManager requests)
+            {
+                this.requests = requests;
+            }
+
+            public ManualResetEventSlim Release { get; } = new ManualResetEventSlim(true);
+
+            public int Count { get; private set; }
+
+            public WebRequestResult GetWebResponse(Uri uri, string postData)
+            {
+                if (!this.Release.IsSet)
+                {
+                    this.Count++;
+                    this.Release.Wait();
+                }
+
+                return this.requests.GetWebResponse(uri, postData);
+            }
+
+            public string DownloadFile(Uri uri)
+            {
+                return this.requests.DownloadFile(uri);
             }
         }
 

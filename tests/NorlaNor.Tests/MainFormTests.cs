@@ -6,11 +6,13 @@ namespace NorlaNor.Tests
     using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
+    using NorlaNor.StandIns;
     using NorlaNor.Translation.MicrosoftTranslatorClient;
     using NorlaNor.Windows;
     using NorlaNor.Windows.App;
     using NorlaNor.Windows.Properties;
     using NorlaNor.Windows.UI.Forms;
+    using NorlaNor.Windows.UI.Panels;
     using Unity;
     using WMPLib;
     using Xunit;
@@ -152,6 +154,13 @@ namespace NorlaNor.Tests
 
             Assert.True(this.main.WaitFor(() => learning.IsDisposed || !learning.Visible, closed => closed));
             Assert.Empty(learningManager.GetTranslationToLearn());
+
+            // the list is empty now: learning now says so
+            this.main.OnUi(() => { this.events.OnRequestLearningNow(); return 0; });
+
+            Form message = this.main.WaitFor(() => Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Text == "Learning"), f => f != null);
+            Assert.NotNull(message);
+            message.Invoke(new MethodInvoker(message.Close));
         }
 
         [Fact]
@@ -195,10 +204,9 @@ namespace NorlaNor.Tests
             NLog.Logger log = NLog.LogManager.GetLogger("DebugLoggingTest");
             foreach (bool debug in new[] { true, false })
             {
+                SettingsForm settingsForm = this.OpenFromRibbon<SettingsForm>("Other settings");
                 this.main.OnUi(() =>
                 {
-                    var settingsForm = new SettingsForm();
-                    settingsForm.Show();
                     ((CheckBox)settingsForm.Controls.Find("chkDebugLogging", true).Single()).Checked = debug;
                     ((Button)settingsForm.Controls.Find("btnOk", true).Single()).PerformClick();
                     return 0;
@@ -207,7 +215,22 @@ namespace NorlaNor.Tests
                 Assert.Equal(debug, log.IsDebugEnabled);
                 Assert.Equal(debug, log.IsTraceEnabled);
                 Assert.True(log.IsInfoEnabled);
+                Assert.True(this.main.WaitFor(() => settingsForm.IsDisposed, disposed => disposed));
             }
+        }
+
+        [Fact]
+        public void AccountLogOutShowsTheLoginAndReleasesTheLoggedInPanel()
+        {
+            LoginStep.LogIn(Settings.Default.ApiEndpointBase, "dave");
+            AccountForm account = this.OpenFromRibbon<AccountForm>("Account");
+            Control loggedIn = this.main.WaitFor(() => account.Controls.OfType<LoggedInControl>().FirstOrDefault(), c => c != null);
+
+            this.main.OnUi(() => { ((Button)loggedIn.Controls.Find("btnLogOut", true).Single()).PerformClick(); return 0; });
+
+            Assert.NotNull(this.main.WaitFor(() => account.Controls.OfType<NotLoggedInControl>().FirstOrDefault(), c => c != null));
+            Assert.True(this.main.OnUi(() => loggedIn.IsDisposed));
+            this.main.OnUi(() => { account.Close(); return 0; });
         }
 
         [Fact]
@@ -222,6 +245,15 @@ namespace NorlaNor.Tests
 
             this.main.OnUi(() => { this.events.OnOpenMainWindowRequested(); return 0; });
             Assert.True(this.main.OnUi(() => this.main.Form.Visible));
+        }
+
+        /// <summary>Clicks a ribbon button on the UI thread without waiting for it, and waits for the window it opens.</summary>
+        private T OpenFromRibbon<T>(string buttonText) where T : Form
+        {
+            var ribbon = (Ribbon)this.main.OnUi(() => this.main.Form.Controls.Find("ribbon", true).Single());
+            RibbonItem button = ribbon.Tabs.SelectMany(tab => tab.Panels).SelectMany(panel => panel.Items).Single(item => item.Text == buttonText);
+            this.main.Form.BeginInvoke(new MethodInvoker(button.PerformClick));
+            return this.main.WaitFor(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible), f => f != null);
         }
     }
 }

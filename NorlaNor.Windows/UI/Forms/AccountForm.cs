@@ -33,6 +33,11 @@ namespace NorlaNor.Windows.UI.Forms
 
         private void RefreshAccountForm()
         {
+            while (Controls.Count > 0)
+            {
+                Controls[0].Dispose();
+            }
+
             Controls.Clear();
             InitAjaxLoader();
 

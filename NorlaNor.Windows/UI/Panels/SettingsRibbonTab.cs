@@ -121,6 +121,7 @@ namespace NorlaNor.Windows.UI.Panels
         {
             var settingsForm = new SettingsForm();
             settingsForm.ShowDialog();
+            settingsForm.Dispose();
         }
 
         #region Component Designer generated code
